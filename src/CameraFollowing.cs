@@ -33,6 +33,7 @@ public class CameraFollowing : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
+        kidsNumber = Mother_Move.Mama_Num;
         //子供の数に応じてズーム
         transitionCamSize = defaultCamSize + Mathf.Max( kidsNumber ,zoomOutifKidsNumberOverThan) - zoomOutifKidsNumberOverThan;
         // Zoom grows one unit per kid above the threshold and is capped at 13, e.g. default 5 with
