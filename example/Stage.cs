@@ -10,8 +10,6 @@ using UnityEngine.UI;
 /// </summary>
 public static class Stage
 {
-    public const float FrameTime = 1 / 60f;
-
     /// <summary>Registers the stage under the name "stage" and loads it.</summary>
     public static void Load(string mapText)
     {
@@ -25,7 +23,7 @@ public static class Stage
         Input.keys = new HashSet<KeyCode>(keys);
         for (int i = 0; i < frames; i++)
         {
-            Engine.Frame(FrameTime);
+            Engine.Frame(1 / 60f);
         }
     }
 

@@ -17,8 +17,6 @@ namespace UnityEngine
         // False for null and for destroyed objects, as the scripts' `if (obj)` expects.
         public static implicit operator bool(Object o) => o is not null && o.alive;
 
-        public static GameObject Instantiate(GameObject original) =>
-            Instantiate(original, original.transform.position, original.transform.rotation, null);
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) =>
             Instantiate(original, position, rotation, null);
         public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation, Transform parent)
@@ -137,7 +135,6 @@ namespace UnityEngine
         internal override bool alive => gameObject.alive;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public bool CompareTag(string tag) => gameObject.CompareTag(tag);
 
         // Fields are copied; lists and dictionaries are copied too, so that clones share none.
         internal Component Copy()
