@@ -143,7 +143,7 @@ public static class Stage
     }
 
     /// <summary>Sets a serialized field, private ones included, as Unity's scene loading does.</summary>
-    public static void Serialize(object target, string field, object value)
+    static void Serialize(object target, string field, object value)
     {
         target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
