@@ -34,6 +34,11 @@ public class Mother_Move : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
+        // Statics outlive a scene load, so each stage starts with an empty line.
+        Mama_Num = 0;
+        Kids_List.Clear();
+        GoHome_flag = false;
+        move_flag = false;
         _nowDashTime = dashTime;
         target = transform.position;
         rb = GetComponent<Rigidbody>();

@@ -67,11 +67,11 @@ public class gameManager : MonoBehaviour
 
     public void CatGoHome(int _length){
         targetScore -= _length;
-        // Clamped to zero, so extra arrivals after clearing call StageClear again each time.
+        // Clamped to zero; extra arrivals after clearing leave the clear as it is.
         if( targetScore <= 0 )
         {
             targetScore = 0;
-            StageClear();
+            if(!isClear) StageClear();
         }
 
         this.ui_score.ReloadScore( targetScore );

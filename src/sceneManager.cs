@@ -49,7 +49,7 @@ public class sceneManager : MonoBehaviour
             PlayingBGM.Stop();
         }
 
-        if(transform.Find("sound/" + BGMname).GetComponent<AudioSource>()){
+        if(transform.Find("sound/" + BGMname) && transform.Find("sound/" + BGMname).GetComponent<AudioSource>()){
             PlayingBGM = transform.Find("sound/" + BGMname).GetComponent<AudioSource>();
             PlayingBGM.Play();
         }

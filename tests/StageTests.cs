@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -205,6 +206,13 @@ public class StageTests
         Vector3[] stopped = Mother_Move.Kids_List.Select(k => k.transform.position).ToArray();
         Stage.Run(60);
         Assert.Equal(stopped, Mother_Move.Kids_List.Select(k => k.transform.position));
+
+        // A replay starts with an empty line: the next touch makes a first kid again.
+        SceneManager.LoadScene("stage");
+        Stage.Run(1);
+        for (int i = 0; i < 2000 && Mother_Move.Mama_Num == 0; i++) Stage.Run(1);
+        Assert.Equal(1, Mother_Move.Mama_Num);
+        Assert.True(Mother_Move.Kids_List.Single());
     }
 
     [Fact]
@@ -228,6 +236,13 @@ public class StageTests
         Stage.Run(60, KeyCode.RightArrow);
         Assert.Equal(0, Mother_Move.Mama_Num);
         Assert.Empty(Mother_Move.Kids_List);
+        Assert.False(Mother_Move.GoHome_flag);
+
+        // A round that ends at home leaves no home flag to the replay.
+        Stage.Run(60, KeyCode.LeftArrow);
+        Assert.True(Mother_Move.GoHome_flag);
+        SceneManager.LoadScene("stage");
+        Stage.Run(1);
         Assert.False(Mother_Move.GoHome_flag);
     }
 
