@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Both fields hold the same Animator; only one axis parameter is set per frame, in right, left,
-/// up, down priority, matching Mother_Move.
+/// Both fields hold the same Animator; only one axis parameter is set per frame, from the kid's own
+/// step, which can differ from the keys while it trails the mother round a corner.
 /// </summary>
 public class Kid_Anim : MonoBehaviour
 {
@@ -15,28 +15,31 @@ public class Kid_Anim : MonoBehaviour
     {
         walk_x = GetComponent<Animator>();
         walk_y = GetComponent<Animator>();
+        AnimVec = transform.position;
     }
 
     // Update is called once per frame
     void Update()
     {
-        // Reset each frame so releasing keys returns to idle.
+        // Reset each frame so a kid standing still returns to idle.
+        Vector3 step = transform.position - AnimVec;
+        AnimVec = transform.position;
         walk_x.SetFloat("SpeedX", 0f);
         walk_y.SetFloat("SpeedY", 0f);
-        if (Input.GetKey(KeyCode.RightArrow) || Input.GetKey(KeyCode.D))
+        if (step.x > 0)
         {
             walk_x.SetFloat("SpeedX", 1f);
         }
-        else if (Input.GetKey(KeyCode.LeftArrow) || Input.GetKey(KeyCode.A))
+        else if (step.x < 0)
         {
             walk_x.SetFloat("SpeedX", -1f);
         }
-        else if (Input.GetKey(KeyCode.UpArrow) || Input.GetKey(KeyCode.W))
+        else if (step.z > 0)
         {
 
            walk_y.SetFloat("SpeedY", 1f);
         }
-        else if (Input.GetKey(KeyCode.DownArrow) || Input.GetKey(KeyCode.S))
+        else if (step.z < 0)
         {
             walk_y.SetFloat("SpeedY", -1f);
         }

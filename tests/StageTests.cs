@@ -124,21 +124,24 @@ public class StageTests
     }
 
     [Fact]
-    public void WalkAnimation_FollowsTheKeysAndFallsBackToIdle()
+    public void WalkAnimation_MotherFollowsTheKeysKidsTheirOwnStepAndBothFallBackToIdle()
     {
         TwoKids();
-        Animator[] animators = { Mama.GetComponent<Animator>(), Mother_Move.Kids_List[0].GetComponent<Animator>() };
+        Animator mama = Mama.GetComponent<Animator>(), kid = Mother_Move.Kids_List[0].GetComponent<Animator>();
         foreach ((KeyCode key, string axis, float speed) in new[] { (KeyCode.RightArrow, "SpeedX", 1f), (KeyCode.A, "SpeedX", -1f), (KeyCode.W, "SpeedY", 1f), (KeyCode.DownArrow, "SpeedY", -1f) })
         {
             Stage.Run(1, key, KeyCode.DownArrow);
-            foreach (Animator a in animators)
-            {
-                Assert.Equal(speed, a.GetFloat(axis));
-                Assert.Equal(0f, a.GetFloat(axis == "SpeedX" ? "SpeedY" : "SpeedX"));
-            }
+            Assert.Equal(speed, mama.GetFloat(axis));
+            Assert.Equal(0f, mama.GetFloat(axis == "SpeedX" ? "SpeedY" : "SpeedX"));
         }
-        Stage.Run(1);
-        foreach (Animator a in animators) Assert.Equal(0f, a.GetFloat("SpeedX") + a.GetFloat("SpeedY"));
+        Stage.Run(150, KeyCode.LeftArrow);
+        Assert.Equal(-1f, kid.GetFloat("SpeedX"));
+        // Pressed against the wall, she faces up while the kid finishes its step left.
+        Stage.Run(1, KeyCode.UpArrow);
+        Assert.Equal(1f, mama.GetFloat("SpeedY"));
+        Assert.Equal(-1f, kid.GetFloat("SpeedX"));
+        Stage.Run(120);
+        foreach (Animator a in new[] { mama, kid }) Assert.Equal(0f, a.GetFloat("SpeedX") + a.GetFloat("SpeedY"));
     }
 
     [Fact]
