@@ -21,9 +21,9 @@ public class Kid_Anim : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        // Reset each frame so a kid standing still returns to idle.
         Vector3 step = transform.position - AnimVec;
         AnimVec = transform.position;
+        // Reset each frame so a kid standing still returns to idle.
         walk_x.SetFloat("SpeedX", 0f);
         walk_y.SetFloat("SpeedY", 0f);
         if (step.x > 0)

@@ -22,7 +22,6 @@ public class StageTests
     {
         System.Console.SetOut(log);
         Random.InitState(1);
-        Mother_Move.move_flag = false;
         Stage.Load(map);
         GameObject.Find("sceneManager").GetComponent<sceneManager>().Num_zero();
         Game.targetScore = targetScore;
