@@ -37,7 +37,7 @@ public class MusicController: MonoBehaviour
         ausIntro.PlayScheduled(AudioSettings.dspTime);
 
         //ループ箇所を再生。イントロの再生終了時間をもとに予約。
-        ausLoop.PlayScheduled( AudioSettings.dspTime + ((float)ausIntro.clip.samples / (float)ausIntro.clip.frequency) + loopStartOffset );
+        ausLoop.PlayScheduled( AudioSettings.dspTime + ((float)ausIntro.clip.samples / ausIntro.clip.frequency) + loopStartOffset );
 
     }
 
