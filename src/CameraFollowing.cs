@@ -44,14 +44,13 @@ public class CameraFollowing : MonoBehaviour
         cam.orthographicSize = (cam.orthographicSize*19 + transitionCamSize*1)/20;
         
         float landSize = cam.orthographicSize;
-        float camWi = landSize * 2;
-        // Height-to-width ratio of 16:9 applied to the camera's z extent, with x getting the long
-        // side.
-        float camHei = landSize * 2 / 9 * 16;
+        float camHei = landSize * 2;
+        // A 16:9 screen: the width follows from the height, and x gets the long side.
+        float camWi = landSize * 2 / 9 * 16;
         // Clamp bounds keep the view inside a 49-unit square map; if the view grows larger than
         // 49, the min and max cross.
-        bottomLeftPos = new Vector3(-(49 - camHei) / 2, 0, -(49 - camWi) / 2);
-        topRightPos = new Vector3( (49 - camHei) / 2, 0, (49 - camWi) / 2);
+        bottomLeftPos = new Vector3(-(49 - camWi) / 2, 0, -(49 - camHei) / 2);
+        topRightPos = new Vector3( (49 - camWi) / 2, 0, (49 - camHei) / 2);
         float x = Mathf.Clamp(playerObj.transform.position.x, bottomLeftPos.x + offset.x, topRightPos.x + offset.x);
         float z = Mathf.Clamp(playerObj.transform.position.z, bottomLeftPos.z + offset.z, topRightPos.z + offset.z);
         transform.position = new Vector3(x, transform.position.y, z);
