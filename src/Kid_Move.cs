@@ -65,7 +65,7 @@ public class Kid_Move : MonoBehaviour
             {
                 if(Boss_Number == 0)
                 {
-                    Frist_SetTargetPosition();
+                    First_SetTargetPosition();
                 }
                 else
                 {
@@ -78,7 +78,7 @@ public class Kid_Move : MonoBehaviour
 
     }
 
-    void Frist_SetTargetPosition()
+    void First_SetTargetPosition()
     {
         Vector3 mother_pos;
         mother_pos = GameObject.Find("Mama_cat_Master(Clone)").GetComponent<Transform>().position;
